@@ -1,0 +1,8 @@
+/// <summary>
+/// Pause is allowed only in Game; MainMenu disables the Escape toggle.
+/// </summary>
+public enum TypeLevelSection
+{
+    MainMenu,
+    Game
+}
