@@ -7,8 +7,8 @@ public class FinalCuteScene : MonoBehaviour
     {
         if (collision.CompareTag("Player"))
         {
-            // A single-mode load closes every open scene and goes around the SceneChanger flow.
-            SceneManager.LoadScene("Level Lab");
+            // Loaded through SceneChanger, which keeps its own scene open beside the level.
+            SceneChanger.lLevelLab.Load();
         }
     }
 }

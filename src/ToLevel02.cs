@@ -27,7 +27,7 @@ public class ToLevel02 : MonoBehaviour
         fadeOut.SetTrigger("fadeOut");
         // Waits 1.5 scaled seconds, so with timeScale at 0 the wait never ends.
         yield return new WaitForSeconds(1.5f);
-        // A single-mode load replaces all open scenes, additive ones included.
-        SceneManager.LoadScene(SceneName);
+        // Loaded through SceneChanger, which unloads the open level and keeps its own scene.
+        SceneChanger.Load(SceneName);
     }
 }

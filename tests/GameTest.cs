@@ -1,6 +1,11 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using Cinemachine;
+using TMPro;
 using UnityEngine;
+using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
 using UnityStandIn;
 using Xunit;
@@ -16,7 +21,18 @@ public abstract class GameTest
     {
         Engine.Reset();
         foreach (Type t in typeof(SceneChanger).Assembly.GetTypes())
-            t.TypeInitializer?.Invoke(null, null);
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly)
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            if (t.TypeInitializer == null) continue;
+            // Reflection runs a type initializer only once, so it is called again through IL.
+            var initializer = new DynamicMethod("reinitialize", null, Type.EmptyTypes, t.Module, true);
+            ILGenerator il = initializer.GetILGenerator();
+            il.Emit(OpCodes.Call, t.TypeInitializer);
+            il.Emit(OpCodes.Ret);
+            initializer.Invoke(null, null);
+        }
         FirstScene.Register();
     }
 
@@ -28,5 +44,60 @@ public abstract class GameTest
         return SceneChanger.Get();
     }
 
+    /// <summary>Opens a scene directly, as Unity opens the first scene, with what the builder makes.</summary>
+    protected static void OpenScene(string name, Action build)
+    {
+        Engine.Register(name, build);
+        SceneManager.LoadScene(name);
+    }
+
+    /// <summary>Loads a level through SceneChanger, as a menu button would, and waits out the fade.</summary>
+    protected static void LoadLevel(string name, Action build)
+    {
+        Engine.Register(name, build);
+        SceneChanger.Load(name);
+        FirstScene.RunWhileLoading();
+    }
+
+    protected static void RunUntil(Func<bool> done, float seconds = 10)
+    {
+        for (float t = 0; !done(); t += 1 / 60f)
+        {
+            Assert.True(t < seconds, "timed out");
+            Engine.Frame();
+        }
+    }
+
     protected static bool IsOpen(string scene) => Engine.OpenScenes.Contains(scene);
+
+    /// <summary>Builds, in the scene being built, the player with its HUD, gun, flashlight and the cameras it
+    /// reads, as a level holds them.</summary>
+    protected static Player NewPlayer()
+    {
+        new GameObject("MainCamera") { tag = "MainCamera" }.AddComponent<Camera>();
+        var virtualCamera = new GameObject("VirtualCamera");
+        virtualCamera.AddComponent<CinemachineBasicMultiChannelPerlin>();
+        virtualCamera.AddComponent<CinemachineVirtualCamera>();
+        virtualCamera.AddComponent<CameraShake>();
+
+        var go = new GameObject("Player") { tag = "Player" };
+        go.AddComponent<Collider2D>();
+        go.AddComponent<Animator>();
+        Player player = go.AddComponent<Player>();
+        player.AmmoDisplay = new GameObject("Ammo").AddComponent<TMP_Text>();
+        player.displayHealth = new GameObject("Health").AddComponent<TMP_Text>();
+        player.Shoot_Point = new GameObject("ShootPoint").transform;
+        player.Bullet = Engine.Prefab("Bullet");
+        player.Bullet.tag = "Bullet";
+        player.Bullet.AddComponent<Rigidbody2D>();
+        player.OutOfAmmo = new GameObject("OutOfAmmo").AddComponent<Animator>();
+        player.fireEffect = new GameObject("FireEffect").AddComponent<Animator>();
+        player.GunShotSFX = go.AddComponent<AudioSource>();
+        player.FlashLight = go.AddComponent<Light2D>();
+        return player;
+    }
+
+    /// <summary>Delivers a trigger contact as the physics would.</summary>
+    protected static void Touch(Component target, Component other) =>
+        target.gameObject.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
 }
