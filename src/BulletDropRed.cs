@@ -22,11 +22,10 @@ public class BulletDropRed : MonoBehaviour
 
         // Изменение интенсивности Light2D
         float targetIntensity = isFadingIn ? maxIntensity : minIntensity;
-        // The Lerp eases toward the target. At 60 fps with fadeSpeed 1, each frame closes about
-        // 1.7% of the gap.
-        float currentIntensity = Mathf.Lerp(lightComponent.intensity, targetIntensity, fadeSpeed * Time.deltaTime);
+        // Steps toward the target by fadeSpeed per second and stops on it.
+        float currentIntensity = Mathf.MoveTowards(lightComponent.intensity, targetIntensity, fadeSpeed * Time.deltaTime);
         lightComponent.intensity = currentIntensity;
-        // The direction flips only once the eased value is approximately equal to the target.
+        // The direction flips once the value reaches the target.
         if (Mathf.Approximately(currentIntensity, targetIntensity))
         {
             isFadingIn = !isFadingIn;

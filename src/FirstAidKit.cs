@@ -23,9 +23,9 @@ public class FirstAidKit : MonoBehaviour
         transform.Rotate(Vector3.forward * RotationSpeed * Time.deltaTime);
 
         float targetIntensity = isFadingIn ? maxIntensity : minIntensity;
-        // Eases toward the target by fadeSpeed * deltaTime. The fade reverses only once
-        // Mathf.Approximately treats the two values as equal.
-        float currentIntensity = Mathf.Lerp(lightComponent.intensity, targetIntensity, fadeSpeed * Time.deltaTime);
+        // Steps toward the target by fadeSpeed * deltaTime. The fade reverses once it reaches the
+        // target.
+        float currentIntensity = Mathf.MoveTowards(lightComponent.intensity, targetIntensity, fadeSpeed * Time.deltaTime);
         lightComponent.intensity = currentIntensity;
 
         if (Mathf.Approximately(currentIntensity, targetIntensity))

@@ -35,8 +35,8 @@ public class LightSpawner : MonoBehaviour
     {
         if(loop)
         {
-            // With loop on, a new spawn coroutine starts every frame.
-            Spawn();
+            // With loop on, Timer spawns once every spawnDelay seconds.
+            Timer();
         }
     }
 

@@ -46,9 +46,9 @@ public class Player : MonoBehaviour
     {
         player = GetComponent<Animator>();
 
-        // Saved values overwrite inspector defaults. A missing key reads as 0.
-        health = PlayerPrefs.GetFloat("health");
-        Ammo = PlayerPrefs.GetInt("Ammo");
+        // Saved values overwrite inspector defaults. A missing key keeps the inspector value.
+        health = PlayerPrefs.GetFloat("health", health);
+        Ammo = PlayerPrefs.GetInt("Ammo", Ammo);
     }
 
 

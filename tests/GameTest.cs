@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
 using UnityStandIn;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -97,7 +98,37 @@ public abstract class GameTest
         return player;
     }
 
+    /// <summary>Builds, in the scene being built, a light with its collider, hit sound and drop.</summary>
+    protected static T NewLight<T>() where T : Lights, new()
+    {
+        var go = new GameObject("Light") { tag = "Light" };
+        go.AddComponent<Collider2D>();
+        T light = go.AddComponent<T>();
+        light.mylight = go.AddComponent<Light2D>();
+        light.Gun_Shot_Hit_Glass_SFX = go.AddComponent<AudioSource>();
+        light.dropBullets = Engine.Prefab("Drop");
+        light.dropBullets.tag = "Drop";
+        return light;
+    }
+
+    protected static GameObject NewBullet(string tag = "Bullet")
+    {
+        var go = new GameObject(tag) { tag = tag };
+        go.AddComponent<Collider2D>();
+        return go;
+    }
+
     /// <summary>Delivers a trigger contact as the physics would.</summary>
-    protected static void Touch(Component target, Component other) =>
-        target.gameObject.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
+    protected static void Touch(Component target, Object other, string message = "OnTriggerEnter2D")
+    {
+        GameObject go = other as GameObject ?? ((Component)other).gameObject;
+        target.gameObject.SendMessage(message, go.GetComponent<Collider2D>());
+    }
+
+    /// <summary>Sets a field as the scene's serialized data would, private ones included.</summary>
+    protected static void SetField(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+
+    protected static Component AddComponent(GameObject go, Type type) =>
+        (Component)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null);
 }

@@ -154,7 +154,7 @@ public class SceneFlowTests : GameTest
             // Held inactive until the player reaches it, as a cut-scene's timeline would hold it.
             var go = new GameObject("Exit");
             go.SetActive(false);
-            exit = (Component)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(exitType).Invoke(go, null);
+            exit = AddComponent(go, exitType);
             if (exit is ToLevel02 toLevel02)
             {
                 toLevel02.SceneName = next;
