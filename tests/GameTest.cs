@@ -98,10 +98,12 @@ public abstract class GameTest
         return player;
     }
 
-    /// <summary>Builds, in the scene being built, a light with its collider, hit sound and drop.</summary>
-    protected static T NewLight<T>() where T : Lights, new()
+    /// <summary>Builds, in the scene being built or on the given object, a light with its collider, hit
+    /// sound and drop.</summary>
+    protected static T NewLight<T>(GameObject go = null) where T : Lights, new()
     {
-        var go = new GameObject("Light") { tag = "Light" };
+        go = go ?? new GameObject("Light");
+        go.tag = "Light";
         go.AddComponent<Collider2D>();
         T light = go.AddComponent<T>();
         light.mylight = go.AddComponent<Light2D>();
