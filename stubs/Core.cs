@@ -34,18 +34,14 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object =>
             Engine.ActiveObjects().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = Instantiate(original, (Transform)null);
-            Transform t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            Copy(original, null, t => { t.position = position; t.rotation = rotation; });
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Copy(original, parent, t => { });
 
         /// <summary>Copies the original's object with its children and components; references inside
         /// the copy point at the copy, and UnityEvent fields get fresh listener lists.</summary>
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        static T Copy<T>(T original, Transform parent, Action<Transform> place) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -58,6 +54,7 @@ namespace UnityEngine
                 copy.scene = Engine.building ?? SceneManager.GetActiveScene().data;
                 copy.scene?.roots.Add(copy);
             }
+            place(copy.transform);
             Engine.AwakeTree(copy);
             return (T)map[original];
         }
