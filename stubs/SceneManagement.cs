@@ -26,15 +26,10 @@ namespace UnityEngine.SceneManagement
     public enum LocalPhysicsMode { None }
     public enum UnloadSceneOptions { None }
 
+    /// <summary>Every load here is additive, the only mode src/ asks for.</summary>
     public struct LoadSceneParameters
     {
-        public LoadSceneMode loadSceneMode;
-        public LocalPhysicsMode localPhysicsMode;
-        public LoadSceneParameters(LoadSceneMode mode, LocalPhysicsMode physicsMode)
-        {
-            loadSceneMode = mode;
-            localPhysicsMode = physicsMode;
-        }
+        public LoadSceneParameters(LoadSceneMode mode, LocalPhysicsMode physicsMode) { }
     }
 
     public static class SceneManager
