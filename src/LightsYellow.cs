@@ -37,7 +37,7 @@ public class LightsYellow : Lights
     public float radiusFindPlayer = 5f;
     public float radiusAggression = 3.5f;
 
-    private float timeeeer = 0;
+    private float swayTime = 0;
     private float playOnce = 0;
 
     private int randomNumber;
@@ -161,11 +161,11 @@ public class LightsYellow : Lights
         // Taken before normalizing, so the sway below scales with distance.
         directionMove = playerFounded.transform.position - transform.position;
 
-        timeeeer = timeeeer + (Time.deltaTime * 3f);
+        swayTime = swayTime + (Time.deltaTime * 3f);
 
         // Sideways wobble. Its length is sin(time * 3) * distance * magnitude. At distance 4,
         // magnitude 1.1 and sin = 1 the offset is 4.4, and it shrinks as the light closes in.
-        Vector3 angle = Quaternion.LookRotation(directionMove, Vector3.up).eulerAngles.normalized * Mathf.Sin(timeeeer) * Vector3.Distance(transform.position, playerFounded.transform.position) * magnitude;
+        Vector3 angle = Quaternion.LookRotation(directionMove, Vector3.up).eulerAngles.normalized * Mathf.Sin(swayTime) * Vector3.Distance(transform.position, playerFounded.transform.position) * magnitude;
         directionMove = directionMove.normalized;
 
         transform.position = transform.position + (directionMove + angle) * currentSpeed * Time.deltaTime;
