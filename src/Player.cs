@@ -33,7 +33,7 @@ public class Player : MonoBehaviour
     private Vector3 MousePos;
     private float distance;
 
-    private Animator player;
+    private Animator playerAnimator;
 
     private void Awake()
     {
@@ -44,7 +44,7 @@ public class Player : MonoBehaviour
 
     private void Start()
     {
-        player = GetComponent<Animator>();
+        playerAnimator = GetComponent<Animator>();
 
         // Saved values overwrite inspector defaults. A missing key keeps the inspector value.
         health = PlayerPrefs.GetFloat("health", health);
@@ -135,11 +135,11 @@ public class Player : MonoBehaviour
         transform.position += new Vector3(Horizontal, Vertical, 0) * PlayerWalkSpeed * Time.deltaTime;
         if (Horizontal > 0 || Vertical > 0 || Horizontal < 0 || Vertical < 0)
         {
-            player.SetBool("Walk", true);
+            playerAnimator.SetBool("Walk", true);
         }
         else
         {
-            player.SetBool("Walk", false);
+            playerAnimator.SetBool("Walk", false);
         }
     }
 
@@ -166,11 +166,11 @@ public class Player : MonoBehaviour
         if (IsShooting)
         {
             Back_To_IDEL_Timer = Back_To_IDEL_Timer + Time.deltaTime;
-            player.SetBool("Shoot", true);
+            playerAnimator.SetBool("Shoot", true);
         }
         else if (!IsShooting)
         {
-            player.SetBool("Shoot", false);
+            playerAnimator.SetBool("Shoot", false);
         }
 
         // The shoot pose holds for Before_Back_To_IDEL seconds after the last click (5 s by
