@@ -141,9 +141,7 @@ public class SceneChanger : MonoBehaviour
 
         if (scene.IsValid())
         {
-            Scene sceneChanger = SceneManager.GetSceneByName(nameSceneChanger);
-
-            GameObject[] rootGameObjects = sceneChanger.GetRootGameObjects();
+            GameObject[] rootGameObjects = scene.GetRootGameObjects();
 
             foreach (GameObject g in rootGameObjects)
             {
@@ -219,10 +217,6 @@ public class SceneChanger : MonoBehaviour
     {
         if (!isNeedRestart_)
         {
-            Scene currentScene = sceneFromLoaded;
-            bool isSceneValid = currentScene.IsValid();
-
-
             foreach (Level l in SceneChanger.allLevels)
             {
                 Scene s = SceneManager.GetSceneByName(l.name);
