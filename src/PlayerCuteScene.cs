@@ -143,10 +143,10 @@ public class PlayerCuteScene : MonoBehaviour
         Vector2 position = new Vector2(17.01f, 8.7f);
 
         // Equal min and max pin monsterIsDead's flicker to the spawn point.
-        monsterIsDead.MaxLightSpawnX = 17.01f;
-        monsterIsDead.MinLightSpawnX = 17.01f;
-        monsterIsDead.MaxLightSpawnY = 8.7f;
-        monsterIsDead.MinLightSpawnY = 8.7f;
+        monsterIsDead.MaxLightSpawnX = position.x;
+        monsterIsDead.MinLightSpawnX = position.x;
+        monsterIsDead.MaxLightSpawnY = position.y;
+        monsterIsDead.MinLightSpawnY = position.y;
 
         newMonster = Instantiate(monsterSpawnTutorial, position, transform.rotation);
 
