@@ -20,7 +20,7 @@ public class OptionsChange : MonoBehaviour
     public void CommonSoundChanged(float value)
     {
         // Master volume, linear 0..1.
-        AudioListener.volume = (value);
+        AudioListener.volume = value;
     }
 
     public void AudioSoundChanged(float value)

@@ -27,7 +27,7 @@ public class PauseMenu : MonoBehaviour
     {
         if (sceneChanger == null)
         {
-            sceneChanger = (SceneChanger.Get(this));
+            sceneChanger = SceneChanger.Get(this);
 
         }
         
