@@ -84,8 +84,7 @@ namespace UnityStandIn
                 if (op.frame < frameCount)
                 {
                     operations.Remove(op);
-                    op.done();
-                    op.isDone = true;
+                    op.Finish();
                 }
             Input.keys.Clear();
             Input.buttons.Clear();
@@ -129,6 +128,8 @@ namespace UnityStandIn
 
         static void Kill(GameObject g)
         {
+            foreach (Component c in g.components.ToArray())
+                if (c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy");
             g.destroyed = true;
             foreach (Component c in g.components) c.destroyed = true;
             foreach (Transform child in g.transform.children) Kill(child.gameObject);

@@ -19,6 +19,8 @@ namespace UnityEngine.SceneManagement
         internal SceneData data;
         public string name => data?.name;
         public bool IsValid() => data != null && data.loaded;
+        /// <summary>A scene here opens whole, so a valid scene is a loaded one.</summary>
+        public bool isLoaded => IsValid();
         public GameObject[] GetRootGameObjects() => data?.roots.ToArray() ?? new GameObject[0];
     }
 
@@ -72,12 +74,20 @@ namespace UnityEngine
         internal int frame;
         internal System.Action done;
         public bool isDone { get; internal set; }
+        public event System.Action<AsyncOperation> completed;
 
         internal static AsyncOperation Start(System.Action done)
         {
             var op = new AsyncOperation { frame = Engine.frameCount, done = done };
             Engine.operations.Add(op);
             return op;
+        }
+
+        internal void Finish()
+        {
+            done();
+            isDone = true;
+            completed?.Invoke(this);
         }
     }
 }
