@@ -68,10 +68,11 @@ public class Level
         GameObject[] objects = scene.GetRootGameObjects();
         foreach (GameObject g in objects)
         {
-            // With findInChilds, any root's own T is returned before the named child is looked up.
+            // A root's own T counts only when the root matches the name. With findInChilds, the
+            // named child is looked up below every root.
             if (nameGameObject == "" || g.name == nameGameObject || findInChilds)
             {
-                t = g.GetComponent<T>();
+                t = nameGameObject == "" || g.name == nameGameObject ? g.GetComponent<T>() : default(T);
                 if (t != null)
                     return t;
 

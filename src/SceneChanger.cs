@@ -124,7 +124,7 @@ public class SceneChanger : MonoBehaviour
 
         // The active scene is remembered so Start can register it as loaded.
         sceneFromLoaded = SceneManager.GetActiveScene();
-        // Runs on the caller, so destroying mb stops the load.
+        // Runs on the caller, so destroying mb stops this coroutine, though not the load.
         mb.StartCoroutine(loadFirstScene());
         return true;
     }
@@ -139,7 +139,7 @@ public class SceneChanger : MonoBehaviour
 
         Scene scene = SceneManager.GetSceneByName(nameSceneChanger);
 
-        if (scene.IsValid())
+        if (scene.isLoaded)
         {
             GameObject[] rootGameObjects = scene.GetRootGameObjects();
 
@@ -171,6 +171,8 @@ public class SceneChanger : MonoBehaviour
         isLoadedFromOtherScene = true;
         AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(nameSceneChanger, loadSceneParameters);
         asyncOperations.Add(asyncLoad);
+        // Leaves the list on completion even when the coroutine was stopped with its caller.
+        asyncLoad.completed += operation => asyncOperations.Remove(operation);
         while (!asyncLoad.isDone)
         {
 

@@ -81,6 +81,22 @@ public class SceneFlowTests : GameTest
     }
 
     [Fact]
+    public void ManagerLoadEndsEvenWhenItsCallerIsDestroyed()
+    {
+        GameObject bootstrap = null;
+        OpenScene("Level_1", () => bootstrap = new GameObject("Bootstrap"));
+        bootstrap.AddComponent<LoadFirstScene>();
+        Engine.Frame();
+        UnityEngine.Object.Destroy(bootstrap);
+        RunUntil(() => IsOpen("FirstScene"));
+        Engine.Run(1.5f);
+
+        SceneChanger.Get().LoadMainMenu();
+        RunUntil(() => !SceneChanger.isLoading);
+        Assert.True(IsOpen("MainMenu 3"));
+    }
+
+    [Fact]
     public void OnlyAPlayedLevelRestartsAndComesBackInactive()
     {
         SceneChanger sc = StartGame();
@@ -114,6 +130,7 @@ public class SceneFlowTests : GameTest
             var lamp = new GameObject("Lamp");
             lamp.transform.SetParent(holder.transform);
             lamp.AddComponent<Light2D>();
+            lamp.AddComponent<Animator>();
         });
         Level level = SceneChanger.lLevel_1;
         GameObject[] roots = level.scene.GetRootGameObjects();
@@ -124,6 +141,7 @@ public class SceneFlowTests : GameTest
         Light2D lamp = roots[1].transform.Find("Lamp").GetComponent<Light2D>();
         Assert.Same(lamp, level.GetComponent<Light2D>("Lamp", true));
         Assert.Same(lamp, level.GetComponent<Light2D>("", true));
+        Assert.Same(lamp.GetComponent<Animator>(), level.GetComponent<Animator>("Lamp", true));
 
         var moved = new GameObject("Moved");
         SceneChanger.MoveGameObjectToScene(moved, level);
