@@ -45,6 +45,12 @@ public class PauseMenu : MonoBehaviour
         SceneChanger.OnULevelsLoaded.AddListener(DisablePauseMenu);
     }
 
+    void OnDestroy()
+    {
+        // A menu unloaded with its level stops listening, so later loads never reach it.
+        SceneChanger.OnULevelsLoaded.RemoveListener(DisablePauseMenu);
+    }
+
     void Update()
     {
         // Escape toggles pause only during gameplay; in the main menu it is ignored.

@@ -39,10 +39,11 @@ public class ScriptSliderPanelSetting : MonoBehaviour
         
         if (float.TryParse(value, out float f))
         {
-            makeEvent(f);
-            // Assigning through the property fires the slider listener, which rewrites the text
-            // with the accepted value.
+            makeEvent(Mathf.Clamp(f, slider.minValue, slider.maxValue));
+            // Assigning through the property fires the slider listener only on a change, so the
+            // text is rewritten with the accepted value here too.
             slider.value = valueDirty;
+            inputField.text = valueDirty.ToString();
             
         }
         else {

@@ -37,6 +37,18 @@ public class PauseMenuTests : GameTest
         RunUntil(() => !SceneChanger.isLoading);
         Assert.True(IsOpen("MainMenu 3"));
         Assert.Equal((false, false, false), (PauseMenu.gameIsPaused, canvas.activeSelf, menu.optionsGroup.activeSelf));
+
+        Engine.Run(1.5f);
+        LoadLevel("Level_1", () =>
+        {
+            PauseMenu levelMenu = new GameObject("LevelPauseMenu").AddComponent<PauseMenu>();
+            levelMenu.canvasPauseMenu = new GameObject("Canvas").AddComponent<Canvas>();
+            (levelMenu.mainGroup, levelMenu.optionsGroup) = (new GameObject("Main"), new GameObject("Options"));
+        });
+        int unpaused = 0;
+        PauseMenu.OnGameUnpaused.AddListener(() => unpaused++);
+        LoadLevel("Level_Lab", () => { });
+        Assert.Equal(1, unpaused);
     }
 }
 
@@ -83,6 +95,9 @@ public class OptionsTests : GameTest
         Assert.Equal((1, 0.25f, "0.25"), (raised, audio.slider.value, audio.inputField.text));
         mixer.GetFloat("VolumeAudio", out float db);
         Assert.Equal(-12.04f, db, 2);
+        audio.slider.value = 1;
+        Type(audio, "5");
+        Assert.Equal((2, 1f, "1"), (raised, audio.valueDirty, audio.inputField.text));
 
         speech.slider.value = 0.5f;
         speech.slider.value = 0;
