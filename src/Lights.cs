@@ -35,13 +35,14 @@ public class Lights : MonoBehaviour
     public bool IsCanDropItem = true;
 
     protected bool IsCoroutineRuning;
+    protected IEnumerator flickerCycle;
    protected bool IsDestroyed;
 
     protected virtual void Update()
     {
         // IsCoroutineRuning allows only one flicker cycle at a time. IsDestroyed stops new cycles.
         if(!IsCoroutineRuning && !IsDestroyed)
-        StartCoroutine(LightOnAndoff());
+        StartCoroutine(flickerCycle = LightOnAndoff());
     }
 
     protected IEnumerator LightOnAndoff()
@@ -101,7 +102,8 @@ public class Lights : MonoBehaviour
             health = health - 1;
             OnGetDamage.Invoke();
 
-            if(health <= 0)
+            // A light already destroyed is not destroyed again during its AudioLength wait.
+            if(health <= 0 && !IsDestroyed)
             {
                 StartCoroutine(DestroyLight());
             }

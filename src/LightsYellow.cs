@@ -41,6 +41,7 @@ public class LightsYellow : Lights
     private float playOnce = 0;
 
     private int randomNumber;
+    private bool isLevelRestarting;
 
     private void Start()
     {
@@ -95,9 +96,11 @@ public class LightsYellow : Lights
     {
         // Player.TakeDamage deactivates the player at zero health. That is the death signal used
         // here.
-        if (!player.gameObject.activeSelf)
+        if (!player.gameObject.activeSelf && !isLevelRestarting)
         {
             isFollowing = false;
+            // Started once, although a light that always scans checks this every frame.
+            isLevelRestarting = true;
             StartCoroutine(RestLevel());
         }
     }
@@ -142,7 +145,12 @@ public class LightsYellow : Lights
         isFollowing = true;
         playerFounded = player;
 
-        StopCoroutine(LightOnAndoff());
+        // A running flicker cycle is stopped, so it cannot move or darken the light it follows.
+        if (IsCoroutineRuning)
+        {
+            StopCoroutine(flickerCycle);
+            IsCoroutineRuning = false;
+        }
 
     }
 
@@ -165,7 +173,7 @@ public class LightsYellow : Lights
 
         // Sideways wobble. Its length is sin(time * 3) * distance * magnitude. At distance 4,
         // magnitude 1.1 and sin = 1 the offset is 4.4, and it shrinks as the light closes in.
-        Vector3 angle = Quaternion.LookRotation(directionMove, Vector3.up).eulerAngles.normalized * Mathf.Sin(swayTime) * Vector3.Distance(transform.position, playerFounded.transform.position) * magnitude;
+        Vector3 angle = Vector3.Cross(directionMove, Vector3.forward).normalized * Mathf.Sin(swayTime) * Vector3.Distance(transform.position, playerFounded.transform.position) * magnitude;
         directionMove = directionMove.normalized;
 
         transform.position = transform.position + (directionMove + angle) * currentSpeed * Time.deltaTime;

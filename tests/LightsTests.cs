@@ -40,9 +40,9 @@ public class LightsTests : GameTest
             light.transform.position = new Vector3(1, 2, 0);
             bullet = NewBullet();
         });
-        int damaged = 0;
+        int damaged = 0, destroyed = 0;
         light.OnGetDamage.AddListener(() => damaged++);
-        light.OnLightDestroyed.AddListener(l => reported = l);
+        light.OnLightDestroyed.AddListener(l => { reported = l; destroyed++; });
         Engine.Frame();
 
         Touch(light, bullet);
@@ -53,6 +53,8 @@ public class LightsTests : GameTest
         Assert.Same(light, reported);
         Assert.True(light.Gun_Shot_Hit_Glass_SFX.isPlaying);
         Assert.Equal(new Vector3(1, 2, 0), GameObject.FindGameObjectWithTag("Drop").transform.position);
+        Touch(light, bullet);
+        Assert.Equal(1, destroyed);
         Engine.Run(0.9f);
         Assert.True(light != null);
         RunUntil(() => light == null, 0.3f);
@@ -89,6 +91,7 @@ public class LightsYellowTests : GameTest
     public void FindsChasesAndPulsesAttacksWithACooldownButNotWhilePaused()
     {
         Open(new Vector3(4.5f, 0, 0));
+        (light.MinLightSpawnX, light.MaxLightSpawnX) = (9, 9);
         PauseMenu.gameIsPaused = true;
         Engine.Frame();
         SetField(light, "randomNumber", 0);
@@ -97,9 +100,14 @@ public class LightsYellowTests : GameTest
         Assert.Equal(new Vector3(4.5f, 0, 0), light.transform.position);
 
         PauseMenu.gameIsPaused = false;
+        SetField(light, "randomNumber", 9);
+        Engine.Frame();
+        SetField(light, "randomNumber", 0);
         Engine.Frame();
         Assert.True(light.isFollowing);
         Assert.Same(player, light.playerFounded);
+        Engine.Run(0.5f);
+        Assert.InRange(light.transform.position.x, 0, 4.5f);
         RunUntil(() => light.isAttaking, 2);
         Engine.Frame();
         Assert.True(light.audioAttack.isPlaying);
